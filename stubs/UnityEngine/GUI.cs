@@ -88,8 +88,8 @@ namespace UnityEngine
 				shown = shown && Overlaps(rect, group);
 			}
 			if (shown) {
-				string label = !string.IsNullOrEmpty(text) ? text : !string.IsNullOrEmpty(tip) ? tip : image != null ? image.name : string.Empty;
-				drawn.Add(kind + " \"" + label + "\" " + rect);
+				string label = (!string.IsNullOrEmpty(text) ? text : tip ?? string.Empty).Replace("\n", "\\n");
+				drawn.Add(kind + " \"" + label + "\" " + (image != null ? image.name + " " : string.Empty) + rect);
 			}
 			if (inside && !string.IsNullOrEmpty(tip)) {
 				tooltip = tip;
