@@ -39,29 +39,29 @@ public class TrainTests : GameTest
 	}
 
 	[Fact]
-	public void TrainsAccelerateCruiseBrakeAndStopInTurn() {
+	public void TrainsRunAccelerateCruiseBrakeAndStopInTurn() {
 		Define.nextTrainType = 0;
-		var train = new Train();
-		train.make(Line(1000));
-		int frames = 0;
+		Train train = StartMain().trains[0];
+		int frames = 1;
 		for (; train.speed < Define.trains_speed[0]; frames++) {
-			train.move();
+			Run("wait 1");
 		}
 		Assert.InRange(frames, 29, 31);
+		Vector3 cruising = train.trainBoxes[0].transform.position;
 		for (int i = 0; i < 5 * 30 - 1; i++) {
-			train.move();
+			Run("wait 1");
 			Assert.True(train.speed >= Define.trains_speed[0]);
 		}
+		Assert.True(Vector3.Distance(cruising, train.trainBoxes[0].transform.position) > 50);
 		for (frames = 0; train.speed > 0; frames++) {
-			train.move();
+			Run("wait 1");
 		}
 		Assert.InRange(frames, 30, 32);
 		for (int i = 0; i < 2 * 30 - 1; i++) {
-			train.move();
+			Run("wait 1");
 			Assert.Equal(0f, train.speed);
 		}
-		train.move();
-		train.move();
+		Run("wait 2");
 		Assert.True(train.speed > 0);
 	}
 
