@@ -49,8 +49,9 @@ public class CameraTests : GameTest
 	public void JoysticksSteerTheCameraOnAndroid() {
 		Player.Setup(RuntimePlatform.Android, prefs);
 		StartMain();
-		Run("move 85 635", "down", "up");
+		Run("move 85 635", "down");
 		Assert.Equal(0, Find<MyJoystick>("LeftJoystick").tapCount);
+		Run("up");
 		Tap(60, 60);
 		// The left pad's screen rect is (20, 20, 130, 130) from the bottom-left.
 		Run("move 149 571", "down", "wait 9");
