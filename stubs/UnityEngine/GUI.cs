@@ -101,20 +101,27 @@ namespace UnityEngine
 			return a.x < b.x + b.width && b.x < a.x + a.width && a.y < b.y + b.height && b.y < a.y + a.height;
 		}
 
-		// MouseDown inside presses it; the MouseUp that follows returns true when inside.
+		// A MouseDown inside presses the control.
+		static void Press(bool inside, int id) {
+			if (inside && Event.current.type == EventType.MouseDown) {
+				hotOwner = owner;
+				hotId = id;
+				Event.current.Use();
+			}
+		}
+
+		static bool Pressed(int id) { return hotOwner == owner && hotId == id; }
+
+		// The MouseUp after a press on it returns true when inside.
 		public static bool Button(Rect position, GUIContent content) {
 			int id;
 			bool inside = Control("Button", position, content.text, content.image, content.tooltip, out id);
-			Event e = Event.current;
-			if (inside && e.type == EventType.MouseDown) {
-				hotOwner = owner;
-				hotId = id;
-				e.Use();
-			} else if (e.type == EventType.MouseUp && hotOwner == owner && hotId == id) {
+			if (Event.current.type == EventType.MouseUp && Pressed(id)) {
 				hotOwner = null;
-				e.Use();
+				Event.current.Use();
 				return inside;
 			}
+			Press(inside, id);
 			return false;
 		}
 
@@ -124,13 +131,8 @@ namespace UnityEngine
 		public static bool RepeatButton(Rect position, GUIContent content) {
 			int id;
 			bool inside = Control("RepeatButton", position, content.text, content.image, content.tooltip, out id);
-			Event e = Event.current;
-			if (inside && e.type == EventType.MouseDown) {
-				hotOwner = owner;
-				hotId = id;
-				e.Use();
-			}
-			return inside && Input.GetMouseButton(0) && hotOwner == owner && hotId == id;
+			Press(inside, id);
+			return inside && Input.GetMouseButton(0) && Pressed(id);
 		}
 
 		public static void Label(Rect position, string text) {
