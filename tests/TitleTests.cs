@@ -7,7 +7,7 @@ public class TitleTests : GameTest
 	public void TitleScreenOrbitsTheCameraAndPlayLoadsMain() {
 		Host.LoadScene("Title");
 		Run("wait 10");
-		Assert.Contains("Label \"Touch Train 3D\"", Gui());
+		Assert.Contains("Button \"Play\"", Gui());
 		Assert.DoesNotContain("\"Help\"", Gui());
 		Assert.NotEqual(0f, Camera.mainCamera.transform.position.x, 1);
 		Tap(640, 425);
