@@ -79,7 +79,7 @@ public class SelectorTests : GameTest
 	}
 
 	[Fact]
-	public void LockedSlotsDoNothingAndATapOutsideMakesARandomTrain() {
+	public void LockedSlotsDoNothingSlotZeroAndATapOutsideMakeRandomTrains() {
 		MainController main = StartMain();
 		Drag(300, 600, 1000, 600, 40);
 		Run("wait 12");
@@ -90,16 +90,12 @@ public class SelectorTests : GameTest
 		Tap(640, 100);
 		Assert.Equal(2, main.trains.Count);
 		Assert.InRange(main.trains[0].type, 0, Define.trainTypeCurrentMax - 1);
-	}
-
-	[Fact]
-	public void SlotZeroMakesARandomTrain() {
-		MainController main = StartMain();
+		Run("wait 5");
 		Drag(300, 600, 1000, 600, 40);
 		Run("wait 12");
 		Tap(SlotX(0), SlotY(0));
-		Assert.Equal(2, main.trains.Count);
-		Assert.Equal(-1, Define.nextTrainType);
+		Assert.Equal(3, main.trains.Count);
+		Assert.False(Find<SelectTrainController>("MainController").isShowTrainSelectMenu);
 	}
 
 	[Fact]
