@@ -130,15 +130,11 @@ public static class Player
 			break;
 		case "key":
 			Host.SetKeys((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
-			for (int i = Count(words, 2); i > 0 && !Host.QuitRequested; i--) {
-				Frame(pointerX, pointerY, pressed);
-			}
+			Wait(Count(words, 2));
 			Host.SetKeys();
 			break;
 		case "wait":
-			for (int i = Count(words, 1); i > 0 && !Host.QuitRequested; i--) {
-				Frame(pointerX, pointerY, pressed);
-			}
+			Wait(Count(words, 1));
 			break;
 		case "dump":
 			Console.Write(Host.Dump());
@@ -151,6 +147,13 @@ public static class Player
 
 	static int Count(string[] words, int index) {
 		return words.Length > index ? int.Parse(words[index]) : 1;
+	}
+
+	// Frames with the pointer and keys as they are, until the game quits.
+	static void Wait(int frames) {
+		for (int i = frames; i > 0 && !Host.QuitRequested; i--) {
+			Frame(pointerX, pointerY, pressed);
+		}
 	}
 
 	// The pointer counts from the top-left, like the GUI rects in the dump.

@@ -53,13 +53,11 @@ namespace UnityEngine
 				if (collider == null || !collider.enabled || collider.sharedMesh == null || !go.activeInHierarchy) {
 					continue;
 				}
-				Vector3[] vertices = collider.sharedMesh.vertices;
+				Vector3[] vertices = Array.ConvertAll(collider.sharedMesh.vertices, go.transform.TransformPoint);
 				int[] triangles = collider.sharedMesh.triangles;
 				for (int i = 0; i + 2 < triangles.Length; i += 3) {
 					float distance;
-					if (Intersect(origin, direction, go.transform.TransformPoint(vertices[triangles[i]]),
-							go.transform.TransformPoint(vertices[triangles[i + 1]]),
-							go.transform.TransformPoint(vertices[triangles[i + 2]]), out distance)
+					if (Intersect(origin, direction, vertices[triangles[i]], vertices[triangles[i + 1]], vertices[triangles[i + 2]], out distance)
 						&& (!found || distance < hitInfo.distance)) {
 						found = true;
 						hitInfo.collider = collider;
