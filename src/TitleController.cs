@@ -117,6 +117,7 @@ public class TitleController : MonoBehaviour {
     }
 
     void OnGUI () {
+        GUI.depth = 2;
         GUI.skin = title_gui_skin2;
         // Help is offered only when the system language is Japanese.
         if (Application.systemLanguage.ToString() == "Japanese") {

@@ -70,5 +70,10 @@ public class TitleTests : GameTest
 		Run("wait 1");
 		Assert.True(Find<HelpController>("TitleController").isShowHelp);
 		Assert.Contains("help1.png", Gui());
+		Tap(640, 425);
+		Assert.Equal("Title", Host.SceneName);
+		Tap(1230, 50);
+		Run("wait 1");
+		Assert.False(Find<HelpController>("TitleController").isShowHelp);
 	}
 }
