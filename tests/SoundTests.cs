@@ -13,6 +13,6 @@ public class SoundTests : GameTest
 		Host.LoadScene("Title");
 		Run("wait 1");
 		Assert.False(Find<MySound>("mySound").isPlayBGM);
-		Assert.DoesNotContain("audio: play bgm1", output.ToString());
+		Assert.DoesNotContain("audio: play bgm1", Printed());
 	}
 }
