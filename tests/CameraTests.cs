@@ -19,6 +19,9 @@ public class CameraTests : GameTest
 		Run("key LeftArrow 90");
 		Assert.Equal(80f, System.Math.Abs(Camera.mainCamera.transform.position.x + 8), 0);
 		Assert.Equal(100f, Distance(), 1);
+		// Zooming in while panning keeps the zoom.
+		Run("move 60 300", "down", "key F 20", "up");
+		Assert.InRange(Distance(), 25f, 90f);
 		Tap(60, 60);
 		Assert.False(Find<MyJoystick>("LeftJoystick").touchEnabled);
 	}
