@@ -123,6 +123,7 @@ public class HelpController : MonoBehaviour {
 	
 	IEnumerator loadImage() {
 		MyDebug.Log("load");
+		int id = helpId;
 		string filename = "help" + helpId.ToString() + ".png";
         string filePath = System.IO.Path.Combine(Application.streamingAssetsPath, filename);
         string url;
@@ -133,12 +134,19 @@ public class HelpController : MonoBehaviour {
         }
         using (WWW www = new WWW(url)) {
             yield return www;
+			// A page asked for later wins over this one.
+			if (id != helpId) {
+				yield break;
+			}
 			MyDebug.Log("loaded");
 			Texture2D tex2d = www.texture;
 			MyDebug.Log("url:" + www.url);
 		
 			// imageReady stays false until the download finishes, so OnGUI draws no stale or
-			// half-loaded page.
+			// half-loaded page. The page it replaces is destroyed.
+			if (image != null) {
+				Destroy(image);
+			}
 			image = tex2d;
 			imageReady = true;
 		}

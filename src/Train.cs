@@ -103,6 +103,9 @@ public class Train
 
 
 	public void destory(){
+		// The rail's own mesh copy and the touch mesh are assets, not removed with the objects.
+		Object.Destroy (railLineGO2.GetComponent<MeshFilter> ().mesh);
+		Object.Destroy (railLineGO2.GetComponent<MeshCollider> ().sharedMesh);
 		GameObject.Destroy(myGameObject);
 	}
 

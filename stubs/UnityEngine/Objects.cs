@@ -28,10 +28,12 @@ namespace UnityEngine
 			if (go != null) {
 				go.transform.parent = null;
 				go.Remove();
-			} else {
+			} else if (obj is Component) {
 				var component = (Component)obj;
 				component.gameObject.components.Remove(component);
 				component.destroyed = true;
+			} else {
+				obj.destroyed = true;
 			}
 		}
 
