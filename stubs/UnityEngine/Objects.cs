@@ -25,11 +25,11 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) {
 			var go = obj as GameObject;
+			var component = obj as Component;
 			if (go != null) {
 				go.transform.parent = null;
 				go.Remove();
-			} else if (obj is Component) {
-				var component = (Component)obj;
+			} else if (component != null) {
 				component.gameObject.components.Remove(component);
 				component.destroyed = true;
 			} else {
