@@ -166,7 +166,7 @@ public class GUIController : MonoBehaviour
 
 				// A missing key reads as 1, so scenery and train selection are on at first launch.
 				// Any value above 0 counts as on.
-				int valTemp = PlayerPrefs.GetInt ("prefKeyScene", 1);
+				int valTemp = PlayerPrefs.GetInt (Define.prefKeyScene, 1);
 				if (valTemp > 0) {
 						isShowScene = true;
 				} else {
@@ -175,7 +175,7 @@ public class GUIController : MonoBehaviour
 
 
 
-				int valTemp2 = PlayerPrefs.GetInt ("prefKeySelectTrain", 1);
+				int valTemp2 = PlayerPrefs.GetInt (Define.prefKeySelectTrain, 1);
 				if (valTemp2 > 0) {
 						isSelectTrain = true;
 				} else {
@@ -817,10 +817,10 @@ public class GUIController : MonoBehaviour
 		
 		// セーブ
 		if (isSelectTrain) {
-			PlayerPrefs.SetInt ("prefKeySelectTrain", (int)(1));
+			PlayerPrefs.SetInt (Define.prefKeySelectTrain, (int)(1));
 			PlayerPrefs.Save ();
 		} else {
-			PlayerPrefs.SetInt ("prefKeySelectTrain", (int)(0));
+			PlayerPrefs.SetInt (Define.prefKeySelectTrain, (int)(0));
 			PlayerPrefs.Save ();
 		}
 	}
@@ -856,10 +856,10 @@ public class GUIController : MonoBehaviour
 		
 		// セーブ
 		if (isShowScene) {
-			PlayerPrefs.SetInt ("prefKeyScene", (int)(1));
+			PlayerPrefs.SetInt (Define.prefKeyScene, (int)(1));
 			PlayerPrefs.Save ();
 		} else {
-			PlayerPrefs.SetInt ("prefKeyScene", (int)(0));
+			PlayerPrefs.SetInt (Define.prefKeyScene, (int)(0));
 			PlayerPrefs.Save ();
 		}
 	}

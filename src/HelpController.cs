@@ -87,8 +87,8 @@ public class HelpController : MonoBehaviour {
 	public void showHelp() {
 		// Clears the first-play flag so the automatic opening in MainController does not show the
 		// help again.
-		if(PlayerPrefs.GetInt("prefKeyFirstPlay", 1) > 0) {
-			PlayerPrefs.SetInt("prefKeyFirstPlay", 0);
+		if(PlayerPrefs.GetInt(Define.prefKeyFirstPlay, 1) > 0) {
+			PlayerPrefs.SetInt(Define.prefKeyFirstPlay, 0);
 			PlayerPrefs.Save();
 		}
 		

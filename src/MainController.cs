@@ -46,7 +46,7 @@ public class MainController : MonoBehaviour
 	/// </summary>
 	void Awake() {
 		Define.lastAddedDateTime = System.DateTime.UtcNow;
-		string time = PlayerPrefs.GetString("prefKeyTAD", null);
+		string time = PlayerPrefs.GetString(Define.prefKeyTrainAddTime, null);
 		if(time != null) {
 			DateTime lastTime;
 			bool result = DateTime.TryParseExact(time,
@@ -60,17 +60,17 @@ public class MainController : MonoBehaviour
         	}
 		}
 		
-		Define.trainTypeCurrentMax = PlayerPrefs.GetInt("prefKeyTTCM", Define.trainTypeCurrentMax);
+		Define.trainTypeCurrentMax = PlayerPrefs.GetInt(Define.prefKeyTrainTypeCurrentMax, Define.trainTypeCurrentMax);
 		
 		printStatus();
 		
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		// On first play the help is scheduled 1.5 seconds later instead of opening at once.
-		if(PlayerPrefs.GetInt("prefKeyFirstPlay", 1) > 0) {
+		if(PlayerPrefs.GetInt(Define.prefKeyFirstPlay, 1) > 0) {
 			showHelpFirstPlay = true;
 			showHelpDeltaTime = 1.5f;
-			PlayerPrefs.SetInt("prefKeyFirstPlay", 0);
+			PlayerPrefs.SetInt(Define.prefKeyFirstPlay, 0);
 			PlayerPrefs.Save();
 		}
 	}
@@ -244,7 +244,7 @@ public class MainController : MonoBehaviour
 					//一つ前の座標と離れ過ぎてないかチェック
 					while((worldPosition - myTouchList[myTouchList.Count-1]).sqrMagnitude >= 1.0f){
 						Vector3 diff = worldPosition - myTouchList[myTouchList.Count-1];
-						diff = diff.normalized * 1.0f;
+						diff = diff.normalized * Define.append_distance;
 						myTouchList.Add(myTouchList[myTouchList.Count-1] + diff);
 							
 						updateTouchLine();
@@ -289,7 +289,7 @@ public class MainController : MonoBehaviour
 					
 					// With train selection on, the rail is built later when a type is picked, so
 					// myTouchList must stay intact until makeTrain runs.
-					if(PlayerPrefs.GetInt("prefKeySelectTrain", 1) > 0) {
+					if(PlayerPrefs.GetInt(Define.prefKeySelectTrain, 1) > 0) {
 						selectTrainController.showTrainSelectMenu();
 					}
 					else {
@@ -314,7 +314,7 @@ public class MainController : MonoBehaviour
 			// Newest train goes first; beyond 8 the oldest is destroyed, and deleteLast removes
 			// the newest.
 			trains.Insert(0,newTrain);
-			if(trains.Count > 8) {
+			if(trains.Count > Define.howManyTrains) {
 				//list上限設定
 				trains[trains.Count-1].destory();
 				trains.RemoveAt(trains.Count-1);
@@ -476,15 +476,15 @@ public class MainController : MonoBehaviour
 	
 	public void showTrainTypeInfo() {
 		Define.lastAddedDateTime = System.DateTime.UtcNow;
-		PlayerPrefs.SetString("prefKeyTAD", Define.lastAddedDateTime.ToString(Define.dateTimeFormat));
+		PlayerPrefs.SetString(Define.prefKeyTrainAddTime, Define.lastAddedDateTime.ToString(Define.dateTimeFormat));
 		PlayerPrefs.Save();
 
 		// Caps unlocks at 29 types; past that only the timer resets.
-		if(Define.trainTypeCurrentMax < 30-1) {
+		if(Define.trainTypeCurrentMax < Define.trainTypeMax) {
 			mySound.playSETrainAdd();
 			
 			Define.trainTypeCurrentMax++;
-			PlayerPrefs.SetInt("prefKeyTTCM", Define.trainTypeCurrentMax);
+			PlayerPrefs.SetInt(Define.prefKeyTrainTypeCurrentMax, Define.trainTypeCurrentMax);
 			PlayerPrefs.Save();
 			Define.nextTrainType = Define.trainTypeCurrentMax-1;
 			
@@ -509,7 +509,7 @@ public class MainController : MonoBehaviour
 	
 	public void removeTrainTypeInfo() {
 		Define.lastAddedDateTime = System.DateTime.UtcNow;
-		PlayerPrefs.SetString("prefKeyTAD", Define.lastAddedDateTime.ToString(Define.dateTimeFormat));
+		PlayerPrefs.SetString(Define.prefKeyTrainAddTime, Define.lastAddedDateTime.ToString(Define.dateTimeFormat));
 		PlayerPrefs.Save();
 
 		dispAddTrainInfo = false;

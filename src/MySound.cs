@@ -34,7 +34,7 @@ public class MySound : MonoBehaviour {
 	void Start () {
 
         //設定を取ってきて反映
-        int value = PlayerPrefs.GetInt ("prefKeySound", 1);
+        int value = PlayerPrefs.GetInt (Define.prefKeySound, 1);
         if (value > 0) {
             isPlayBGM = true;
         } else {
@@ -65,12 +65,12 @@ public class MySound : MonoBehaviour {
 
         if (isPlayBGM) {
 
-            PlayerPrefs.SetInt("prefKeySound", 1);
+            PlayerPrefs.SetInt(Define.prefKeySound, 1);
             PlayerPrefs.Save();
 
         } else {
 
-            PlayerPrefs.SetInt("prefKeySound", 0);
+            PlayerPrefs.SetInt(Define.prefKeySound, 0);
             PlayerPrefs.Save();
         }
     }

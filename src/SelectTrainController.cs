@@ -48,7 +48,7 @@ public class SelectTrainController : MonoBehaviour {
         }
 
         //設定を取ってきて反映
-        int value = PlayerPrefs.GetInt ("prefKeySelectTrain", 1);
+        int value = PlayerPrefs.GetInt (Define.prefKeySelectTrain, 1);
         if (value > 0) {
             isSelectTrain = true;
         } else {

@@ -27,10 +27,10 @@ public class TitleController : MonoBehaviour {
     void Awake() {
         // Install time is kept as UTC text in Define.dateTimeFormat; it must parse with the same
         // format later.
-        string installedDateTimeForAds = PlayerPrefs.GetString ("prefKeyIDTFA", string.Empty);
+        string installedDateTimeForAds = PlayerPrefs.GetString (Define.prefKeyInstalledDateTimeForAds, string.Empty);
         if (string.IsNullOrEmpty(installedDateTimeForAds)) {
             //初回起動時
-            PlayerPrefs.SetString ("prefKeyIDTFA", System.DateTime.UtcNow.ToString(Define.dateTimeFormat));
+            PlayerPrefs.SetString (Define.prefKeyInstalledDateTimeForAds, System.DateTime.UtcNow.ToString(Define.dateTimeFormat));
             PlayerPrefs.Save();
 
         } else {
