@@ -817,10 +817,10 @@ public class GUIController : MonoBehaviour
 		
 		// セーブ
 		if (isSelectTrain) {
-			PlayerPrefs.SetInt (Define.prefKeySelectTrain, (int)(1));
+			PlayerPrefs.SetInt (Define.prefKeySelectTrain, 1);
 			PlayerPrefs.Save ();
 		} else {
-			PlayerPrefs.SetInt (Define.prefKeySelectTrain, (int)(0));
+			PlayerPrefs.SetInt (Define.prefKeySelectTrain, 0);
 			PlayerPrefs.Save ();
 		}
 	}
@@ -856,10 +856,10 @@ public class GUIController : MonoBehaviour
 		
 		// セーブ
 		if (isShowScene) {
-			PlayerPrefs.SetInt (Define.prefKeyScene, (int)(1));
+			PlayerPrefs.SetInt (Define.prefKeyScene, 1);
 			PlayerPrefs.Save ();
 		} else {
-			PlayerPrefs.SetInt (Define.prefKeyScene, (int)(0));
+			PlayerPrefs.SetInt (Define.prefKeyScene, 0);
 			PlayerPrefs.Save ();
 		}
 	}

@@ -49,7 +49,7 @@ public class HelpController : MonoBehaviour {
 		}
 		// Sizes are authored for a 2x display; the factor is 0.5 on phones and 1.0 on tablets,
 		// times the screen density (density 2 on a phone gives 1.0).
-		scaleFactor = 2.000000f * guiScale * density;
+		scaleFactor = 2.0f * guiScale * density;
 	}
 	
 	/// <summary>
