@@ -10,7 +10,7 @@ public class Train
 	float[] trainsPosIdxFloat;
 	float uniformMotionTime;
 
-	GameObject railLineGO2;
+	GameObject railLineGO;
 
 
 	public Train (){
@@ -19,7 +19,7 @@ public class Train
 
 
 	
-	float delta2;
+	float deltaPosIdx;
 
 	bool isSpeedAccelOrDecel = true; // true:accel, false:decel
 
@@ -86,7 +86,7 @@ public class Train
 		return true;
 	}
 
-	GameObject trainPrefab(int index, string countryPath){
+	GameObject trainPrefab(int index, string typeStr){
 		
 		var trainKindStr =
 			index == 0 ? "01" :
@@ -97,15 +97,15 @@ public class Train
 			index == trainCount - 1 ? new Vector3 (15f, 0f, 0f) :
 			new Vector3 (20f, 0f, 0f);
 		var trainBox =
-			Object.Instantiate (Resources.Load ("Prefabs/TR" + countryPath + trainKindStr), startPosition, Quaternion.identity) as GameObject;
+			Object.Instantiate (Resources.Load ("Prefabs/TR" + typeStr + trainKindStr), startPosition, Quaternion.identity) as GameObject;
 		return trainBox;
 	}
 
 
 	public void destory(){
 		// The rail's own mesh copy and the touch mesh are assets, not removed with the objects.
-		Object.Destroy (railLineGO2.GetComponent<MeshFilter> ().mesh);
-		Object.Destroy (railLineGO2.GetComponent<MeshCollider> ().sharedMesh);
+		Object.Destroy (railLineGO.GetComponent<MeshFilter> ().mesh);
+		Object.Destroy (railLineGO.GetComponent<MeshCollider> ().sharedMesh);
 		GameObject.Destroy(myGameObject);
 	}
 
@@ -142,10 +142,10 @@ public class Train
 	}
 
 	public void setTrainPos(){
-		delta2 = Time.deltaTime * speed;
+		deltaPosIdx = Time.deltaTime * speed;
 		if (isLoop) { // 画面外からの始動
 			for (int i = 0; i < trainCount; i++) {
-				trainsPosIdxFloat [i] += delta2;
+				trainsPosIdxFloat [i] += deltaPosIdx;
 				// Looping wraps a car from the end of the path back to its start.
 				trainsPosIdxFloat [i] %= sections.Length;
 				setPositionAndRotation (trainsPosIdxFloat [i], trainBoxes [i]);
@@ -153,9 +153,9 @@ public class Train
 		} else { // 画面内での往復
 			for (int i = 0; i < trainCount; i++) {
 				if (direction) {
-					trainsPosIdxFloat [i] += delta2;
+					trainsPosIdxFloat [i] += deltaPosIdx;
 				} else {
-					trainsPosIdxFloat [i] -= delta2;
+					trainsPosIdxFloat [i] -= deltaPosIdx;
 				}
 				trainsPosIdx [i] = (int)trainsPosIdxFloat [i];
 			}
@@ -269,10 +269,10 @@ public class Train
 			triangles [triangleIdx++] = (i + 1) * 4 + 1;
 			triangles [triangleIdx++] = i * 4 + 3;
 		}
-		railLineGO2 = Object.Instantiate (Resources.Load ("Prefabs/EmptyPrefabForRail"), new Vector3 (0f, 1f, 0f), Quaternion.identity) as GameObject;
-		railLineGO2.name = "Rail";
-		railLineGO2.transform.parent = myGameObject.transform;
-		var railMesh = railLineGO2.GetComponent<MeshFilter> ().mesh;
+		railLineGO = Object.Instantiate (Resources.Load ("Prefabs/EmptyPrefabForRail"), new Vector3 (0f, 1f, 0f), Quaternion.identity) as GameObject;
+		railLineGO.name = "Rail";
+		railLineGO.transform.parent = myGameObject.transform;
+		var railMesh = railLineGO.GetComponent<MeshFilter> ().mesh;
 		railMesh.vertices = vertices;
 		railMesh.uv = uvs;
 		railMesh.triangles = triangles;
@@ -282,9 +282,9 @@ public class Train
 		touchMesh.uv = uvs;
 		touchMesh.triangles = triangles;
 		// The collider uses the wider touch mesh, not the visible rail mesh.
-		railLineGO2.AddComponent<MeshCollider> ();
-		railLineGO2.GetComponent<MeshCollider> ().sharedMesh = touchMesh;
-		railLineGO2.GetComponent<MeshCollider> ().enabled = true;
+		railLineGO.AddComponent<MeshCollider> ();
+		railLineGO.GetComponent<MeshCollider> ().sharedMesh = touchMesh;
+		railLineGO.GetComponent<MeshCollider> ().enabled = true;
 	}
 	public GameObject[] trainBoxes;	
 
