@@ -90,18 +90,14 @@ public class MoveCamera : MonoBehaviour {
             cameraMoveDirection2.Normalize();
 
             // Free pan moves the pivot along the ground-plane view direction and its
-            // perpendicular, then carries the camera by the same offset, read first so that
-            // rotation and zoom since the last frame are kept.
+            // perpendicular, then carries the camera by the same offset.
+            // The offset is re-read every frame, so rotation and zoom done while free are kept.
+            tmpV = Camera.mainCamera.transform.position - this.transform.position;
             if (js_lx != 0 || js_ly != 0) {
-                tmpV = Camera.mainCamera.transform.position - this.transform.position;
                 //平行移動
                 transform.Translate(cameraMoveDirection2 * js_lx, Space.World);
                 transform.Translate(cameraMoveDirection * js_ly, Space.World);
                 Camera.mainCamera.transform.position = this.transform.position + tmpV;
-            } else {
-                // With no pan input the offset is re-read every frame, so rotation and zoom done
-                // while free are kept for the next pan.
-                tmpV = Camera.mainCamera.transform.position - this.transform.position;
             }
         }
 
